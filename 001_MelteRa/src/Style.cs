@@ -1,0 +1,6 @@
+namespace MelteRa
+{
+    class Style
+    {
+    }
+}
