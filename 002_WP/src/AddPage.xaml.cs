@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Tasks;
 
@@ -105,8 +103,8 @@ namespace WP生日伴侣
 
             MyTable md = new MyTable();
             md.Title = TB_Title.Text.Trim();
-            // The nullable DateTime's ToString gives the display text; MainPage later splits this
-            // string on '-' to read the day.
+            // The nullable DateTime's ToString gives the display text; MainPage later parses it back
+            // with Convert.ToDateTime to read the day.
             md.DT = DP_DT.Value.ToString();
             md.Note = TB_Note.Text.Trim();
             //初始化日历类型

@@ -3,8 +3,6 @@ using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Tasks;
 
@@ -34,14 +32,24 @@ namespace WP生日伴侣
         IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
 
         /// <summary>
-        /// Days defaults to 3 on first run, since the settings page reads it without checking that
-        /// it exists.
+        /// Days (3), PWD ("") and LoodLogin (false) get their first values on first run, since the
+        /// settings page reads them without checking that they exist.
         /// </summary>
         private void MainPage_Loaded(object sender, RoutedEventArgs e)
         {
             //添加自定义设置
             if (!settings.Contains("Days"))
                 settings.Add("Days", 3);
+            if (!settings.Contains("PWD"))
+                settings.Add("PWD", "");
+            if (!settings.Contains("LoodLogin"))
+                settings.Add("LoodLogin", false);
+            //启动时登录：本次运行输对密码前先去登录页
+            if ((bool)settings["LoodLogin"] && !Login.IsLogin)
+            {
+                NavigationService.Navigate(new Uri("/Login.xaml", UriKind.Relative));
+                return;
+            }
             //重新改动标题内容
             ApplicationTitle.Text = "纪念日提醒(" + DateTime.Now.Year.ToString() + "年" + DateTime.Now.Month.ToString().PadLeft(2, '0') + "月" + DateTime.Now.Day.ToString().PadLeft(2, '0') + "日)";
 
@@ -159,8 +167,8 @@ namespace WP生日伴侣
             var models = from item in MainViewModel.GetInstance().Items
                          where item.Index == index
                          select item;
-            // The reading depends only on the day of the month, taken as the third '-'-separated
-            // part of DT; for example "1990-5-17" gives 17.
+            // The reading depends only on the day of the month; DT is the DatePicker value's text in
+            // the phone's culture, so it is parsed back with Convert.ToDateTime as AddPage does.
             int _DT = 0;
             foreach (MyTable item in models)
             {
@@ -169,8 +177,7 @@ namespace WP生日伴侣
                     MessageBox.Show("抱歉，生日才能解码哦!", ApplicationTitle.Text, MessageBoxButton.OK);
                     return;
                 }
-                string[] _DTs = item.DT.ToString().Split('-');
-                _DT = Convert.ToInt16(_DTs[2]);
+                _DT = Convert.ToDateTime(item.DT).Day;
                 break;
             }
 

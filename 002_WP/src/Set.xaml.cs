@@ -2,8 +2,6 @@ using System;
 using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 
 namespace WP生日伴侣
@@ -19,8 +17,8 @@ namespace WP生日伴侣
         IsolatedStorageSettings settings = IsolatedStorageSettings.ApplicationSettings;
 
         /// <summary>
-        /// Days is added on the main page, but PWD and LoodLogin are read with no check that they
-        /// exist.
+        /// Days, PWD and LoodLogin get their first values on the main page, so they are read here
+        /// without a check.
         /// </summary>
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
