@@ -231,7 +231,7 @@ namespace WP生日伴侣
             DateTime myNewDate0 = Convert.ToDateTime(string.Format("{0}/{1}/{2}", theDate.Year, theDate.Month, theDate.Day));
             if ((myNewDate0 - DateTime.Now).Days  < -GetInfoDays())
             {
-                return GetDate(myDate.AddYears(yourDate.Year + 1 - myDate.Year));
+                return GetDate(myDate.AddYears(1));
             }
 
             return myNewDate0;
