@@ -33,9 +33,9 @@ namespace Microsoft.Advertising.Mobile.UI
 
 namespace Mt.airAD.WindowsPhone
 {
-    public enum AirADViewBGState { Transparent, Black }
+    public enum AirADViewBGState { Transparent }
 
-    public enum RefreshMode { Auto, Manual }
+    public enum RefreshMode { Auto }
 
     public static class AirADEventHandlers
     {

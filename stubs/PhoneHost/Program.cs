@@ -128,7 +128,7 @@ namespace PhoneHost
                 return;
             }
             else if (e.GetType() != typeof(Grid) && e.GetType() != typeof(StackPanel) && !(e is PhoneApplicationPage))
-                text = e.GetType().Name + " " + label + size;
+                text = e.GetType().Name + " " + e.Name + size;
             if (text != null)
                 Console.WriteLine(text);
             foreach (var kid in e.Kids)

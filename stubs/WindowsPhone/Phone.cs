@@ -186,7 +186,7 @@ namespace Microsoft.Phone.Tasks
         public void Show() { Console.WriteLine("WebBrowserTask " + Uri); }
     }
 
-    public enum MarketplaceContentType { Applications, Music }
+    public enum MarketplaceContentType { Applications }
 
     public class MarketplaceDetailTask
     {
