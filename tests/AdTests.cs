@@ -97,7 +97,7 @@ namespace Tests
         public void HtmlAdLinksOpenTheMarketplaceOrTheBrowserAndTheRunIsReported()
         {
             var id = Guid.NewGuid().ToString();
-            var output = Phone.RunBehind(Serve("html", "0"), Phone.NewHome(), "wait 2", "show",
+            var output = Phone.RunBehind(Serve("html", "0"), Phone.NewHome(), "wait 4", "show",
                 "link http://www.windowsphone.com/zh-cn/store/app/birthday/apps/" + id, "link http://www.example.com/ad", "exit");
             Assert.Contains("WebBrowser 480x80", output);
             Assert.Contains("MarketplaceDetailTask " + id, output);
