@@ -53,20 +53,24 @@ namespace Tests
         [InlineData("smartad", AdType.SmartAd, 300, 50)]
         public void EachKindOfAdIsShownSizedByItsStyleReportedAndClicked(string network, AdType type, double width, double height)
         {
-            var ad = ShowMainPage(Serve(network, "0"));
-            DescriptionEventArgs shown = null, clicked = null;
-            ad.AdSuccess += (s, e) => shown = e;
-            ad.AdClick += (s, e) => clicked = e;
-            Assert.True(Phone.Pump(() => shown != null && Log.Contains("event=imp")));
-            Assert.Equal(type, shown.AdType);
-            Assert.Equal(width, ad.Width);
-            Assert.Equal(height, ad.Height);
-            var view = ad.Children.Cast<System.Windows.FrameworkElement>().Single();
-            if (view is Microsoft.Phone.Controls.WebBrowser)
-                ((Microsoft.Phone.Controls.WebBrowser)view).Navigate(new Uri("http://www.example.com/ad"));
-            else
-                view.Tap();
-            Assert.True(Phone.Pump(() => clicked != null && Log.Contains("event=click")));
+            var proxy = Serve(network, "0");
+            for (int page = 0; page < 2; page++)
+            {
+                var ad = ShowMainPage(proxy);
+                DescriptionEventArgs shown = null, clicked = null;
+                ad.AdSuccess += (s, e) => shown = e;
+                ad.AdClick += (s, e) => clicked = e;
+                Assert.True(Phone.Pump(() => shown != null && Log.Contains("event=imp")));
+                Assert.Equal(type, shown.AdType);
+                Assert.Equal(width, ad.Width);
+                Assert.Equal(height, ad.Height);
+                var view = ad.Children.Cast<System.Windows.FrameworkElement>().Single();
+                if (view is Microsoft.Phone.Controls.WebBrowser)
+                    ((Microsoft.Phone.Controls.WebBrowser)view).Navigate(new Uri("http://www.example.com/ad"));
+                else
+                    view.Tap();
+                Assert.True(Phone.Pump(() => clicked != null && Log.Contains("event=click")));
+            }
         }
 
         [Fact]

@@ -325,7 +325,7 @@ namespace MelteRa
 				keyList.ForEach(item => keys += item + ",");
 			}
 
-			string url = ConstantStr.GH_WebSite_Url + "getad.php?unit_id=" + unitId + "&client=3&ghver=" + ConstantStr.GH_SDK_Version + "&appver=" + mDeviceInfo.AppVersion + "&uuid=" + mDeviceInfo.DeviceUniqueId + "&itype=" + CommonUtil.NetType + "&pmodel=" + mDeviceInfo.DeviceName + "&os_version=" + mDeviceInfo.OSVersion + "&keys=" + keys + "&wprandomnum=" + CommonUtil.RandomNum.Next(1,1000);
+			string url = ConstantStr.GH_WebSite_Url + "getad.php?unit_id=" + unitId + "&client=3&ghver=" + ConstantStr.GH_SDK_Version + "&appver=" + mDeviceInfo.AppVersion + "&uuid=" + HttpUtility.UrlEncode(mDeviceInfo.DeviceUniqueId) + "&itype=" + CommonUtil.NetType + "&pmodel=" + mDeviceInfo.DeviceName + "&os_version=" + mDeviceInfo.OSVersion + "&keys=" + keys + "&wprandomnum=" + CommonUtil.RandomNum.Next(1,1000);
 
 			return url;
 		}
@@ -335,7 +335,7 @@ namespace MelteRa
 		/// </summary>
 		internal static string FormAdStatAppOpenUrl(String unitId)
 		{
-			var url = ConstantStr.GH_WebSite_Url + "userinfo.php?type=au_start&client=3&ghver=" + ConstantStr.GH_SDK_Version + "&unit_id="+unitId+"&uuid=" + mDeviceInfo.DeviceUniqueId;
+			var url = ConstantStr.GH_WebSite_Url + "userinfo.php?type=au_start&client=3&ghver=" + ConstantStr.GH_SDK_Version + "&unit_id="+unitId+"&uuid=" + HttpUtility.UrlEncode(mDeviceInfo.DeviceUniqueId);
 			return url;
 		}
 
@@ -346,7 +346,7 @@ namespace MelteRa
 		{
 			var timeZone = TimeZoneInfo.Local.DisplayName;
 			var timeStr = DateTime.Now.ToString();
-			var url = ConstantStr.GH_WebSite_Url + "userinfo.php?type=au_end&client="+3+"&ghver="+ConstantStr.GH_SDK_Version+"&unit_id=" + unitId + "&uuid=" + mDeviceInfo.DeviceUniqueId + "&sid="+sid+"&imps="+imps+"&clicks="+clicks+"&timezone="+timeZone+"&time="+ timeStr;
+			var url = ConstantStr.GH_WebSite_Url + "userinfo.php?type=au_end&client="+3+"&ghver="+ConstantStr.GH_SDK_Version+"&unit_id=" + unitId + "&uuid=" + HttpUtility.UrlEncode(mDeviceInfo.DeviceUniqueId) + "&sid="+sid+"&imps="+imps+"&clicks="+clicks+"&timezone="+HttpUtility.UrlEncode(timeZone)+"&time="+ HttpUtility.UrlEncode(timeStr);
 			return url;
 		}
     }

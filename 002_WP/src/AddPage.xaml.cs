@@ -163,6 +163,8 @@ namespace WP生日伴侣
         /// </summary>
         void pnct_Completed(object sender, PhoneNumberResult e)
         {
+            if (e.TaskResult != TaskResult.OK)
+                return;
             TB_Title.Text = e.DisplayName;
             TB_Note.Text = e.PhoneNumber;
         }

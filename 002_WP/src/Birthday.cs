@@ -203,10 +203,10 @@ namespace WP生日伴侣
 
         public static DateTime GetDate1(DateTime myDate)
         {
-            DateTime theDate = Convert.ToDateTime(DateTime.Now.Year.ToString() + "-" + myDate.Month.ToString() + "-" + myDate.Day.ToString());
+            DateTime theDate = myDate.Date.AddYears(DateTime.Now.Year - myDate.Year);
             if ((theDate - DateTime.Now).Days  < -GetInfoDays())
             {
-                theDate = theDate.AddYears(1);
+                theDate = myDate.Date.AddYears(DateTime.Now.Year + 1 - myDate.Year);
             }
             return theDate;
         }

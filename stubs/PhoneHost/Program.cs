@@ -58,7 +58,7 @@ namespace PhoneHost
                     if (box is PasswordBox) ((PasswordBox)box).Password = words[2]; else ((TextBox)box).Text = words[2];
                     break;
                 case "date": ((DatePicker)Find(words[1])).Value = DateTime.ParseExact(words[2], "yyyy-MM-dd", null); break;
-                case "contact": PhoneNumberChooserTask.Picked = new PhoneNumberResult { DisplayName = words[1], PhoneNumber = words[2] }; break;
+                case "contact": PhoneNumberChooserTask.Picked = new PhoneNumberResult { TaskResult = TaskResult.OK, DisplayName = words[1], PhoneNumber = words[2] }; break;
                 case "link": Page.Tree.OfType<WebBrowser>().First().Navigate(new Uri(rest)); break;
                 case "back": Frame.BackKey(); break;
                 case "wait":

@@ -195,13 +195,16 @@ namespace Microsoft.Phone.Tasks
         public void Show() { Console.WriteLine("MarketplaceDetailTask " + ContentIdentifier); }
     }
 
+    public enum TaskResult { None, OK, Cancel }
+
     public class PhoneNumberResult : EventArgs
     {
+        public TaskResult TaskResult { get; internal set; }
         public string DisplayName { get; internal set; }
         public string PhoneNumber { get; internal set; }
     }
 
-    /// <summary>Completes with the contact that the host picked last (none: empty).</summary>
+    /// <summary>Completes with the contact that the host picked last (none: cancelled).</summary>
     public class PhoneNumberChooserTask
     {
         internal static PhoneNumberResult Picked;
@@ -209,7 +212,7 @@ namespace Microsoft.Phone.Tasks
 
         public void Show()
         {
-            var result = Picked ?? new PhoneNumberResult();
+            var result = Picked ?? new PhoneNumberResult { TaskResult = TaskResult.Cancel };
             Picked = null;
             Dispatcher.Current.BeginInvoke(() => Completed?.Invoke(this, result));
         }

@@ -1,5 +1,5 @@
 // Stand-in for Silverlight on Windows Phone 7.1 (System.Windows): the element tree, the application,
-// the message box, input, navigation and dispatcher types that the two parts call. Nothing is drawn.
+// the message box, input, navigation and dispatcher types and HttpUtility that the two parts call. Nothing is drawn.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -206,5 +206,13 @@ namespace System.Windows.Threading
         {
             timer = new Timer(_ => Dispatcher.Current.BeginInvoke(() => Tick?.Invoke(this, EventArgs.Empty)), null, Interval, Interval);
         }
+    }
+}
+
+namespace System.Net
+{
+    public static class HttpUtility
+    {
+        public static string UrlEncode(string value) { return WebUtility.UrlEncode(value); }
     }
 }

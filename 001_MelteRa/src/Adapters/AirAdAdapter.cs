@@ -11,11 +11,13 @@ namespace MelteRa.Adapters
     {
 		private static Boolean hasInitHandler=false;
 		private static AirADView mAirADView;
+		private static AirAdAdapter mCurrentAdapter;
 
 		internal override System.Windows.UIElement GetAdView()
 		{
 			try
 			{
+				mCurrentAdapter = this;
 				if (mAirADView == null)
 				{
 					mAirADView = GetAirAdView();
@@ -84,7 +86,7 @@ namespace MelteRa.Adapters
 				}
 				catch
 				{ }
-				view.EnabledDebug = true;
+				view.EnabledDebug = this.IsDebugMode;
 				//自动刷新
 				view.AirADRefreshMode = RefreshMode.Auto;
 
@@ -121,12 +123,12 @@ namespace MelteRa.Adapters
 			catch (Exception ex)
 			{
 			}
-			AdSuccess();
+			mCurrentAdapter.AdSuccess();
 		}
 
 		void AirADEventHandlers_AirADClicked(object sender, System.EventArgs e)
 		{
-			AdClick();
+			mCurrentAdapter.AdClick();
 		}
 
 		void AirADEventHandlers_AirADReceived(object sender, System.EventArgs e)
@@ -137,7 +139,7 @@ namespace MelteRa.Adapters
 		void AirADEventHandlers_AirADReceivedError(object sender, ReceivedErrorEventArgs e)
 		{
 
-			AdFailure();
+			mCurrentAdapter.AdFailure();
 		}
 	}
 }
