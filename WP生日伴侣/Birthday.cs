@@ -201,7 +201,7 @@ namespace WP生日伴侣
             return result_dt;
         }
 
-        public static DateTime GetDate1(DateTime myDate)
+        public static DateTime GetNextSolarDate(DateTime myDate)
         {
             DateTime theDate = myDate.Date.AddYears(DateTime.Now.Year - myDate.Year);
             if ((theDate - DateTime.Now).Days  < -GetInfoDays())
@@ -211,7 +211,7 @@ namespace WP生日伴侣
             return theDate;
         }
 
-        public static DateTime GetDate(DateTime myDate)
+        public static DateTime GetNextLunarDate(DateTime myDate)
         {
             Birthday.Date yourDate;
 
@@ -228,13 +228,13 @@ namespace WP生日伴侣
 
             Birthday.Date theDate = Birthday.turn(yourDate);
 
-            DateTime myNewDate0 = Convert.ToDateTime(string.Format("{0}/{1}/{2}", theDate.Year, theDate.Month, theDate.Day));
-            if ((myNewDate0 - DateTime.Now).Days  < -GetInfoDays())
+            DateTime myNewDate = Convert.ToDateTime(string.Format("{0}/{1}/{2}", theDate.Year, theDate.Month, theDate.Day));
+            if ((myNewDate - DateTime.Now).Days  < -GetInfoDays())
             {
-                return GetDate(myDate.AddYears(1));
+                return GetNextLunarDate(myDate.AddYears(1));
             }
 
-            return myNewDate0;
+            return myNewDate;
         }
 
         public static int GetInfoDays()
@@ -256,9 +256,9 @@ namespace WP生日伴侣
             return _DateInt;
         }
 
-        public static string GetWeek(DateTime myDate1)
+        public static string GetWeek(DateTime myDate)
         {
-            switch (myDate1.DayOfWeek)
+            switch (myDate.DayOfWeek)
             {
                 case DayOfWeek.Monday:
                     return "星期一";

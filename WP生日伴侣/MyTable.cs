@@ -27,8 +27,8 @@ namespace WP生日伴侣
             get
             {
                 if (DType == "农历")
-                    return Birthday.GetDate(Convert.ToDateTime(DT));
-                return Birthday.GetDate1(Convert.ToDateTime(DT));
+                    return Birthday.GetNextLunarDate(Convert.ToDateTime(DT));
+                return Birthday.GetNextSolarDate(Convert.ToDateTime(DT));
             }
         }
 

@@ -46,12 +46,12 @@ namespace Tests
         {
             var twoDaysAgo = DateTime.Today.AddDays(-2);
             var fourDaysAgo = DateTime.Today.AddDays(-4);
-            Assert.Equal(twoDaysAgo, Birthday.GetDate1(new DateTime(1990, twoDaysAgo.Month, twoDaysAgo.Day)));
-            Assert.Equal(fourDaysAgo.AddYears(1), Birthday.GetDate1(new DateTime(1990, fourDaysAgo.Month, fourDaysAgo.Day)));
-            var leapDay = Birthday.GetDate1(new DateTime(2000, 2, 29));
+            Assert.Equal(twoDaysAgo, Birthday.GetNextSolarDate(new DateTime(1990, twoDaysAgo.Month, twoDaysAgo.Day)));
+            Assert.Equal(fourDaysAgo.AddYears(1), Birthday.GetNextSolarDate(new DateTime(1990, fourDaysAgo.Month, fourDaysAgo.Day)));
+            var leapDay = Birthday.GetNextSolarDate(new DateTime(2000, 2, 29));
             Assert.Equal(new DateTime(leapDay.Year, 2, DateTime.IsLeapYear(leapDay.Year) ? 29 : 28), leapDay);
             Assert.InRange((leapDay - DateTime.Now).Days, -3, 366);
-            var lunarNewYear = Birthday.GetDate(new DateTime(1990, 1, 1));
+            var lunarNewYear = Birthday.GetNextLunarDate(new DateTime(1990, 1, 1));
             Assert.InRange((lunarNewYear - DateTime.Now).Days, -3, 400);
             Assert.Equal(Solar(lunarNewYear.Year, 1, 1), lunarNewYear);
         }
