@@ -346,7 +346,7 @@ namespace MelteRa
 		{
 			var timeZone = TimeZoneInfo.Local.DisplayName;
 			var timeStr = DateTime.Now.ToString();
-			var url = ConstantStr.GH_WebSite_Url + "userinfo.php?type=au_end&client="+3+"&ghver="+ConstantStr.GH_SDK_Version+"&unit_id=" + unitId + "&uuid=" + HttpUtility.UrlEncode(mDeviceInfo.DeviceUniqueId) + "&sid="+sid+"&imps="+imps+"&clicks="+clicks+"&timezone="+HttpUtility.UrlEncode(timeZone)+"&time="+ HttpUtility.UrlEncode(timeStr);
+			var url = ConstantStr.GH_WebSite_Url + "userinfo.php?type=au_end&client=3&ghver="+ConstantStr.GH_SDK_Version+"&unit_id=" + unitId + "&uuid=" + HttpUtility.UrlEncode(mDeviceInfo.DeviceUniqueId) + "&sid="+sid+"&imps="+imps+"&clicks="+clicks+"&timezone="+HttpUtility.UrlEncode(timeZone)+"&time="+ HttpUtility.UrlEncode(timeStr);
 			return url;
 		}
     }

@@ -23,9 +23,9 @@ namespace MelteRa.Adapters
 			this.mWebBrowser = webBrowser;
 			webBrowser.Visibility = Visibility.Collapsed;
 			webBrowser.IsScriptEnabled = true;
-			webBrowser.Navigating += new EventHandler<NavigatingEventArgs>(X_WebBrowser_Navigating);
-			webBrowser.NavigationFailed += new NavigationFailedEventHandler(X_WebBrowser_NavigationFailed);
-			webBrowser.ScriptNotify += new EventHandler<NotifyEventArgs>(X_WebBrowser_ScriptNotify);
+			webBrowser.Navigating += new EventHandler<NavigatingEventArgs>(webBrowser_Navigating);
+			webBrowser.NavigationFailed += new NavigationFailedEventHandler(webBrowser_NavigationFailed);
+			webBrowser.ScriptNotify += new EventHandler<NotifyEventArgs>(webBrowser_ScriptNotify);
 			webBrowser.MouseLeftButtonDown += new MouseButtonEventHandler(adView_MouseLeftButtonDown);
 			webBrowser.Navigate(new Uri(CommonUtil.CurrentAdUrl, UriKind.Absolute));
 			
@@ -56,7 +56,7 @@ namespace MelteRa.Adapters
 			}
 		}
 
-		void X_WebBrowser_ScriptNotify(object sender, Microsoft.Phone.Controls.NotifyEventArgs e)
+		void webBrowser_ScriptNotify(object sender, Microsoft.Phone.Controls.NotifyEventArgs e)
 		{
 			WebBrowser webBrowser = sender as WebBrowser;
 			webBrowser.Visibility = Visibility.Visible;
@@ -64,12 +64,12 @@ namespace MelteRa.Adapters
 			AdSuccess();
 		}
 
-		void X_WebBrowser_NavigationFailed(object sender, NavigationFailedEventArgs e)
+		void webBrowser_NavigationFailed(object sender, NavigationFailedEventArgs e)
 		{
 			AdFailure();
 		}
 
-		void X_WebBrowser_Navigating(object sender, Microsoft.Phone.Controls.NavigatingEventArgs e)
+		void webBrowser_Navigating(object sender, Microsoft.Phone.Controls.NavigatingEventArgs e)
 		{
 			if (!mIsGetAdFromServer)
 			{
