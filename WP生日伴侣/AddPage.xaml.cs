@@ -177,10 +177,10 @@ namespace WP生日伴侣
         {
             try
             {
-                RadioButton ss = sender as RadioButton;
-                if (ss.IsChecked.GetValueOrDefault())
+                RadioButton radioButton = sender as RadioButton;
+                if (radioButton.IsChecked.GetValueOrDefault())
                 {
-                    if (ss.Name == RB_OurDay.Name)
+                    if (radioButton.Name == RB_OurDay.Name)
                     {
                         Lbl_Title.Text = "纪念日说明";
                         Btn_Persons.Visibility = Visibility.Collapsed;
