@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The app's jobs, each run in PhoneHost on a new phone.</summary>
+    /// <summary>What the app does, each run in PhoneHost on a new phone.</summary>
     public class AppTests
     {
         static string LastPage(string output) { return output.Substring(output.LastIndexOf("== ")); }

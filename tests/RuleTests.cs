@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The rules that the jobs rest on.</summary>
+    /// <summary>The rules that the app and its ads rest on.</summary>
     public class RuleTests
     {
         public RuleTests()
